@@ -1,0 +1,11 @@
+namespace Wellarex.ActionHub
+{
+    public enum SmellStatus
+    {
+        Identified,
+        Drop,
+        Wrong,
+        Refactor,
+        Refactored
+    }
+}

@@ -1,0 +1,9 @@
+namespace Wellarex.ActionHub.Persistence
+{
+    public enum SmellType
+    {
+        Arch,
+        Design,
+        Impl
+    }
+}
