@@ -31,7 +31,7 @@ namespace Wellarex.ActionHub.Persistence
                 string filePath = Path.Combine(folderPath, prj.ProjectName + ".dat");
                 if (File.Exists(filePath))
                 {
-                    UpdateAnalysisInfo(solutionName, prj, filePath);
+                    UpdateAnalysisInfo(solutionName, prj, folderPath);
                 }
                 else
                 {
@@ -39,9 +39,9 @@ namespace Wellarex.ActionHub.Persistence
                 }
             }
 		}
-        private void UpdateAnalysisInfo(string solutionName, AnalyzedProject prj, string filePath)
+        private void UpdateAnalysisInfo(string solutionName, AnalyzedProject prj, string folderPath)
         {
-            List<SmellItem> OldSmellsList = RetrieveAnalysisResults(solutionName, prj.ProjectName);
+            List<SmellItem> OldSmellsList = RetrieveAnalysisResults(solutionName, prj.ProjectName, folderPath);
             List<SmellItem> currSmellsList = GetSmells(prj);
             List<SmellItem> combinedSmellsList = new List<SmellItem>();
             foreach (SmellItem currentSmell in currSmellsList)
@@ -67,7 +67,11 @@ namespace Wellarex.ActionHub.Persistence
                 }
             }
             SetAllProjectsDirty(combinedSmellsList);
-            UpdateAnalysisResults(combinedSmellsList, solutionName);
+            if (!_dirtyProjects.Contains(prj.ProjectName))
+            {
+                _dirtyProjects.Add(prj.ProjectName); // rewritten even when all its smells are gone
+            }
+            UpdateAnalysisResults(combinedSmellsList, solutionName, folderPath);
         }
 
         private void SetAllProjectsDirty(List<SmellItem> combinedSmellsList)
