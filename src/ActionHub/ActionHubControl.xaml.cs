@@ -311,10 +311,13 @@ namespace Wellarex.ActionHub {
                 methodCombo.IsEnabled = true;
             }
             else if(archSmellsRadio.IsChecked == true) {
+                typeCombo.SelectedIndex = 0;
+                methodCombo.SelectedIndex = 0;
                 typeCombo.IsEnabled = false;
                 methodCombo.IsEnabled = false;
             }
             else if(designSmellsRadio.IsChecked == true) {
+                methodCombo.SelectedIndex = 0;
                 typeCombo.IsEnabled = true;
                 methodCombo.IsEnabled = false;
             }

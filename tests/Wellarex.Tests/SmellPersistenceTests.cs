@@ -154,12 +154,16 @@ namespace Wellarex.Tests
         }
 
         [Fact]
-        public void UpdateSmellStatusSpoolsOneReport()
+        public void UpdateSmellStatusSpoolsOneReportAndNotifiesTheView()
         {
             Save(Project("Prj", "A"));
             SmellItem smell = Read().Single();
+            var changed = new List<string>();
+            smell.PropertyChanged += (sender, e) => changed.Add(e.PropertyName);
 
             new SmellPersistence(TelemetrySource.VisualStudio).UpdateSmellStatus(smell, SmellStatus.Drop, _solution);
+
+            Assert.Equal(new[] { "Status" }, changed);
 
             string report = Assert.Single(SpooledReports(smell.GUID));
             Assert.Contains("," + TelemetryUtils.getProjectId(_solution) + ",", report);

@@ -36,7 +36,12 @@ namespace Wellarex.ActionHub.Persistence
         public string MethodName { get; internal set; }
         public string Description { get; internal set; }
         public String TypeType { get; internal set; }
-        public SmellStatus Status { get; set; }
+        private SmellStatus _status;
+        public SmellStatus Status
+        {
+            get { return _status; }
+            set { _status = value; PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(Status))); }
+        }
         public SmellType SmellType { get; internal set; }
         public string MethodParamListStr { get; internal set; }
 
