@@ -295,8 +295,8 @@ namespace Wellarex.ActionHub.Persistence
                     string toWrite = Guid.NewGuid().ToString() + "," + smell.SmellName + "," + projName + "," + smell.NamespaceName + ","
                                 + (ArchSmellConstants.getSmellCauseDescription(smell.Cause) + smell.Instances).Replace("\n", " ").Replace("\r", " ").Replace(",", "'")
                                 + "," + smell.ResponsibleClasses.Replace(",", "'") + "," + SmellStatus.Identified.ToString() + "\n";
-                    Byte[] guidString = Encoding.ASCII.GetBytes(toWrite);
-                    writer.Write(guidString, 0, guidString.Length);
+                    Byte[] strToByte = Encoding.ASCII.GetBytes(toWrite);
+                    writer.Write(strToByte, 0, strToByte.Length);
                 }
             }
             catch (IOException e)
@@ -340,8 +340,8 @@ namespace Wellarex.ActionHub.Persistence
                 {
                     string toWrite = Guid.NewGuid().ToString() + "," + smell.SmellName + "," + projName + "," + smell.NamespaceName + "," + smell.ClassName.Replace(",", ";") + "," + smell.FileName + "," + smell.MethodName + "," + smell.MethodParameterListStr.Replace(",", "'")
                     + "," + smell.Description.Replace("\n", " ").Replace(",", "'").Replace("\r", " ") + "," + SmellStatus.Identified.ToString() + "\n";
-                    Byte[] guidString = Encoding.ASCII.GetBytes(toWrite);
-                    writer.Write(guidString, 0, guidString.Length);
+                    Byte[] strToByte = Encoding.ASCII.GetBytes(toWrite);
+                    writer.Write(strToByte, 0, strToByte.Length);
                 }
             }
             catch (IOException e)
@@ -377,8 +377,8 @@ namespace Wellarex.ActionHub.Persistence
                 {
                     string toWrite = smell.GUID + "," + smell.Name + "," + smell.ProjectName + "," + smell.NamespaceName + ","
                                 + smell.Cause + "," + smell.ResponsibleClasses + "," + smell.Status.ToString() + "\n";
-                    Byte[] guidString = Encoding.ASCII.GetBytes(toWrite);
-                    writer.Write(guidString, 0, guidString.Length);
+                    Byte[] strToByte = Encoding.ASCII.GetBytes(toWrite);
+                    writer.Write(strToByte, 0, strToByte.Length);
                 }
             }
             catch (IOException e)
@@ -420,8 +420,8 @@ namespace Wellarex.ActionHub.Persistence
                 {
                     string toWrite = smell.GUID + "," + smell.Name + "," + smell.ProjectName + "," + smell.NamespaceName + "," + smell.ClassName + "," + smell.FilePath + "," + smell.MethodName + "," + smell.MethodParamListStr.Replace(",", "'")
                     + "," + smell.Description + "," + smell.Status.ToString() + "\n";
-                    Byte[] guidString = Encoding.ASCII.GetBytes(toWrite);
-                    writer.Write(guidString, 0, guidString.Length);
+                    Byte[] strToByte = Encoding.ASCII.GetBytes(toWrite);
+                    writer.Write(strToByte, 0, strToByte.Length);
                 }
             }
             catch (IOException e)
